@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ZENLEREX.Win.Common;
 using ZENLEREX.Win.Frm;
 using ZENLEREX.Win.UserControl;
+using ZENLEREX.Tools;
 namespace ZENLEREX.Client.Pre
 {
     /// <summary>
@@ -670,6 +671,7 @@ namespace ZENLEREX.Client.Pre
 						nr["TargetName"] = targetName;
 						for(int i=0;i<origionColumns;i++)
 							nr[ItemCode.ToString().Trim()+i.ToString()] = rr[i];
+						rTargetTable[targetCode] = resultTable.Rows.Count;
 						resultTable.Rows.Add(nr);
 					}
 				}

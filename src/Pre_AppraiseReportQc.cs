@@ -217,7 +217,7 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 
 			// On failure the service returns its message in an "Exception" table, which is shown
 			// here.
-			if (StaticVariable.sZENLEREXWebService.Execute(ds, ref os))
+			if (StaticVariable.sZENLEREXWebService.Execute(ds, out os))
 			{
 				if (this.FindControl("Grid") != null)
 				{
