@@ -12,6 +12,7 @@ namespace ZENLEREX.WebService
 	{
 		private static readonly string[] Roles = { "AnalysePeriod", "ComparePeriod", "ForecastPeriod" };
 		private static readonly string[] RoleNames = { "分析期", "比较期", "预测期" };
+		private static readonly string[] SourceColumns = { "targetSortCode", "targetSortName", "targetName", "targetCode", "itemCode", "itemName" };
 
 		/// <summary>
 		/// Runs the operation that the request names. On failure the returned set holds an
@@ -95,7 +96,7 @@ namespace ZENLEREX.WebService
 
 			DataTable source = new DataTable("ReturnTableSouce");
 			DataTable grid = new DataTable("ReturnTable");
-			foreach (string name in new string[] { "targetSortCode", "targetSortName", "targetName", "targetCode", "itemCode", "itemName" })
+			foreach (string name in SourceColumns)
 				source.Columns.Add(name);
 			foreach (string name in new string[] { "targetsortcode", "targetsortName", "targetName", "itemName" })
 				grid.Columns.Add(name);
@@ -130,7 +131,7 @@ namespace ZENLEREX.WebService
 
 				DataRow s = source.NewRow();
 				DataRow g = grid.NewRow();
-				foreach (string name in new string[] { "targetSortCode", "targetSortName", "targetName", "targetCode", "itemCode", "itemName" })
+				foreach (string name in SourceColumns)
 					s[name] = indicator[name];
 				g.ItemArray = new object[] { indicator["targetSortCode"], indicator["targetSortName"], indicator["targetName"], indicator["itemName"] };
 				for (int i = 0; i < labels.Length; i++)
