@@ -143,7 +143,7 @@ namespace ZENLEREX.Win.Frm
 			{
 				Control input = FindControl(style["Name"].ToString());
 				if (input is HNumericUpDown)
-					((HNumericUpDown)input).Value = Convert.ToDecimal(style["Default"]);
+					((HNumericUpDown)input).ResumeValue(Convert.ToDecimal(style["Default"]));
 				if (input is InputComboBox)
 					((InputComboBox)input).SelectedIndex = Convert.ToInt32(style["Default"]);
 			}

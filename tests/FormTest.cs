@@ -34,7 +34,7 @@ namespace ZENLEREX.Client.Pre.Tests
 		}
 
 		/// <summary>Runs act on the first visible form that matches, once it shows (a modal one too).</summary>
-		protected static void WhenShown(Func<Form, bool> match, Action<Form> act)
+		protected static Timer WhenShown(Func<Form, bool> match, Action<Form> act)
 		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
@@ -49,18 +49,23 @@ namespace ZENLEREX.Client.Pre.Tests
 					}
 			};
 			timer.Start();
+			return timer;
 		}
 
-		/// <summary>Closes the next message window and gives its text.</summary>
+		/// <summary>Closes the next message window; the function gives its text, or null if none showed.</summary>
 		protected static Func<string> CloseMessageWindow()
 		{
 			string text = null;
-			WhenShown(f => f.GetType().Name == "MessageBoxForm", f =>
+			Timer timer = WhenShown(f => f.GetType().Name == "MessageBoxForm", f =>
 			{
 				text = (string)Field<object>(f, "msgbox_text");
 				f.Close();
 			});
-			return () => text;
+			return () =>
+			{
+				timer.Dispose();
+				return text;
+			};
 		}
 
 		protected static void ClickToolBar(Form list, string tag)

@@ -18,6 +18,8 @@ namespace ZENLEREX.Client.Pre.Tests
 				Assert.Equal(7, grid.Rows.Count);
 				((HNumericUpDown)dlg.FindControl("KjYearBegin")).Value = 2024;
 				Assert.Equal(19, grid.Rows.Count);
+				((HNumericUpDown)dlg.FindControl("KjYearEnd")).Value = 2024;
+				Assert.Equal(7, grid.Rows.Count);
 
 				((InputComboBox)dlg.FindControl("MethodCode")).SelectedIndex = 3;
 				Assert.True(grid.Cols["ForecastPeriod"].Visible);
@@ -26,7 +28,10 @@ namespace ZENLEREX.Client.Pre.Tests
 				Assert.False(grid.Cols["ForecastPeriod"].Visible);
 				Assert.False(grid.Cols["AnalysePeriod"].Visible);
 
+				// Restoring 2025 before the end year must not reload a reversed range.
+				System.Func<string> message = CloseMessageWindow();
 				((Button)dlg.FindControl("DefaultButton")).PerformClick();
+				Assert.Null(message());
 				Assert.Equal(0, ((InputComboBox)dlg.FindControl("MethodCode")).SelectedIndex);
 				Assert.True(grid.Cols["AnalysePeriod"].Visible);
 				Assert.Equal(7, grid.Rows.Count);
