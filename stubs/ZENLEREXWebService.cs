@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.IO;
 
 namespace ZENLEREX.WebService
@@ -155,7 +156,7 @@ namespace ZENLEREX.WebService
 			string[] months = indicator["Y" + year].ToString().Split(' ');
 			decimal value = 0;
 			for (int p = cumulative ? 1 : period; p <= period; p++)
-				value += decimal.Parse(months[p - 1]);
+				value += decimal.Parse(months[p - 1], CultureInfo.InvariantCulture);
 			return value;
 		}
 
