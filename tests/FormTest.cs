@@ -95,8 +95,13 @@ namespace ZENLEREX.Client.Pre.Tests
 
 		protected static string Ticks(Pre_AppraiseReportQc dlg, string column)
 		{
+			return Ticks(((GridInput)dlg.FindControl("Grid")).GridDataSource, column);
+		}
+
+		protected static string Ticks(DataTable periods, string column)
+		{
 			string ticks = "";
-			foreach (DataRow row in ((GridInput)dlg.FindControl("Grid")).GridDataSource.Rows)
+			foreach (DataRow row in periods.Rows)
 				ticks += (bool)row[column] ? "1" : "0";
 			return ticks;
 		}

@@ -1,5 +1,4 @@
 using System.Data;
-using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using ZENLEREX.Win.UserControl;
@@ -41,7 +40,7 @@ namespace ZENLEREX.Client.Pre.Tests
 				Assert.False(dlg.Visible);
 				DataRow condition = dlg.QueryCondition.Tables["Condition"].Rows[0];
 				Assert.Equal("2025|1|2025|6|1|1", string.Join("|", condition.ItemArray));
-				Assert.Equal("001000", string.Concat(dlg.QueryCondition.Tables["Grid"].Select().Select(r => (bool)r["AnalysePeriod"] ? "1" : "0")));
+				Assert.Equal("001000", Ticks(dlg.QueryCondition.Tables["Grid"], "AnalysePeriod"));
 				Assert.Contains("分析方法：一个分析期对一个比较期", dlg.TitleCondition);
 			}
 		}
