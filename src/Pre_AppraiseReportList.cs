@@ -616,7 +616,7 @@ namespace ZENLEREX.Client.Pre
 			InitTableResultTable(resultTable);
 			//modepara 控制参数表在 modePara.Tables枚举小表
 			parseTable = ParseTableParaOpInfo(rows,originalTableData,ref pInfo);
-			if(parseTable==null && parseTable.Rows.Count ==0)
+			if(parseTable==null || parseTable.Rows.Count ==0)
 				return false;
 			foreach(DataRow dr in parseTable.Rows)
 			{
@@ -841,14 +841,13 @@ namespace ZENLEREX.Client.Pre
 				string ItemCode = "";
 				foreach(DataRow dnow in parsernow)
 				{
-					// Codes are collected only when they differ from the previous row. Repeats
-					// that are not adjacent are added to the list again.
-					if(targetCode != dnow["targetCode"].ToString())
+					// Each code is collected once, the first time it appears.
+					if(!targetTC.Contains(dnow["targetCode"].ToString()))
 					{
 						targetCode = dnow["targetCode"].ToString();
 						targetTC.Add(targetCode);
 					}
-					if(ItemCode != dnow["ItemCode"].ToString())
+					if(!itemIC.Contains(dnow["ItemCode"].ToString()))
 					{
 						ItemCode = dnow["ItemCode"].ToString();
 						itemIC.Add(ItemCode);
