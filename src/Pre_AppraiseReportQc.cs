@@ -22,7 +22,7 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 		private InputComboBox _MethodCode;
 		private System.ComponentModel.Container components = null;
 		private bool bLoad = false;
-		private bool bFig = false;
+		private bool bGridBound = false;
 		private int iFlag=0;
 		private string sBoolCellValue = string.Empty;
 		private DataTable dtDataTable = null;
@@ -103,7 +103,7 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			hnudKjYearEnd = GetNUD("KjYearEnd") as HNumericUpDown;
 			hnudPeriodEnd = GetNUD("PeriodEnd") as HNumericUpDown;
 			_GridInput = (GridInput)this.FindControl("Grid");
-			_GridInput.CellChanged +=new RowColEventHandler(ccc_CellChanged);
+			_GridInput.CellChanged +=new RowColEventHandler(_GridInput_CellChanged);
 			// bLoad is set only after the grid and spinners are found, so the combo handler can
 			// use them from here on.
 			bLoad = true;
@@ -146,7 +146,7 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 		/// </summary>
 		private void RefreshGrid()
 		{
-			InputComboBox _MoldeCode = (InputComboBox)this.FindControl("ModeCode");
+			InputComboBox _ModeCode = (InputComboBox)this.FindControl("ModeCode");
 			_MethodCode = (InputComboBox)this.FindControl("MethodCode");
 			GridInput _Grid = (GridInput)this.FindControl("Grid");
 
@@ -205,7 +205,7 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			dr["KjYearEnd"] = this.hnudKjYearEnd.Value.ToString().Trim();
 			dr["PeriodEnd"] = this.hnudPeriodEnd.Value.ToString().Trim();
 			// The server expects 1-based codes, so the first combo entry (index 0) is sent as "1".
-			dr["ModeCode"] = (_MoldeCode.SelectedIndex + 1).ToString().Trim();
+			dr["ModeCode"] = (_ModeCode.SelectedIndex + 1).ToString().Trim();
 			dr["MethodCode"] = (_MethodCode.SelectedIndex + 1).ToString().Trim();
 
 			NewDataTable.Rows.Add(dr);
@@ -221,11 +221,11 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			{
 				if (this.FindControl("Grid") != null)
 				{
-					 bFig = false ;
+					 bGridBound = false ;
 
 					_Grid.GridDataSource = os.Tables["ReturnTable"];
 
-					bFig = true ;
+					bGridBound = true ;
 
 					
 				}
@@ -302,11 +302,11 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			RefreshGrid();
 		}
 
-		private void ccc_CellChanged(object sender, RowColEventArgs e)
+		private void _GridInput_CellChanged(object sender, RowColEventArgs e)
 		{
-			// bFig is false while RefreshGrid swaps the data source, so cell changes made by the
+			// bGridBound is false while RefreshGrid swaps the data source, so cell changes made by the
 			// reload are not treated as user ticks.
-			if (!bFig) return;
+			if (!bGridBound) return;
 
 			// bFlag stays false while the table is rebound below, so the changes that rebinding
 			// raises do not re-enter this handler.
@@ -320,35 +320,35 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 
 				// Grid rows and columns start one past the data table's, so row 3, column 2 in the
 				// grid is table row 2, column 1.
-				int aa = (int) _GridInput.Row - 1;
+				int tableRow = _GridInput.Row - 1;
 
-				int bb = (int) _GridInput.Col -1;
+				int tableCol = _GridInput.Col -1;
 
-				if (bb == 0)
+				if (tableCol == 0)
 				{
 					for (int i = 0; i < dtDataTable.Rows.Count; i ++)
 					{
-						dtDataTable.Rows[i][bb] = false ;
+						dtDataTable.Rows[i][tableCol] = false ;
 					}
 
-					dtDataTable.Rows[aa][1] = false ;
+					dtDataTable.Rows[tableRow][1] = false ;
 				}
 
 				else
 				{
 					for (int i = 0; i < dtDataTable.Rows.Count; i ++)
 					{
-						dtDataTable.Rows[i][bb] = false ;
+						dtDataTable.Rows[i][tableCol] = false ;
 					}
 
-					dtDataTable.Rows[aa][0] = false ;
+					dtDataTable.Rows[tableRow][0] = false ;
 
 
 				}
 
 				// The clicked cell is set again after the clearing loop, because that loop also
 				// clears it.
-				dtDataTable.Rows[aa][bb] = true ;
+				dtDataTable.Rows[tableRow][tableCol] = true ;
 
 				bFlag = false;
 
@@ -367,25 +367,25 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			{
 				dtDataTable = _GridInput.GridDataSource;
 
-				int aa = (int) _GridInput.Row - 1;
+				int tableRow = _GridInput.Row - 1;
 
-				int bb = (int) _GridInput.Col -1;
+				int tableCol = _GridInput.Col -1;
 
-				if (bb == 0)
+				if (tableCol == 0)
 
-					dtDataTable.Rows[aa][1] = false ;
+					dtDataTable.Rows[tableRow][1] = false ;
 
 				else
 				{
 					for (int i = 0; i < dtDataTable.Rows.Count; i ++)
 					{
-						dtDataTable.Rows[i][bb] = false ;
+						dtDataTable.Rows[i][tableCol] = false ;
 					}
 
-					dtDataTable.Rows[aa][0] = false ;
+					dtDataTable.Rows[tableRow][0] = false ;
 				}
 
-				dtDataTable.Rows[aa][bb] = true ;
+				dtDataTable.Rows[tableRow][tableCol] = true ;
 
 				bFlag = false;
 
@@ -404,25 +404,25 @@ namespace ZENLEREX.Client.Pre//查询需求的初始框
 			{
 				dtDataTable = _GridInput.GridDataSource;
 
-				int aa = (int) _GridInput.Row - 1;
+				int tableRow = _GridInput.Row - 1;
 
-				int bb = (int) _GridInput.Col -1;
+				int tableCol = _GridInput.Col -1;
 
-				if (bb == 1)
+				if (tableCol == 1)
 
-					dtDataTable.Rows[aa][2] = false ;
+					dtDataTable.Rows[tableRow][2] = false ;
 
 				else
 				{
 					for (int i = 0; i < dtDataTable.Rows.Count; i ++)
 					{
-						dtDataTable.Rows[i][bb] = false ;
+						dtDataTable.Rows[i][tableCol] = false ;
 					}
 
-					dtDataTable.Rows[aa][1] = false ;
+					dtDataTable.Rows[tableRow][1] = false ;
 				}
 
-				dtDataTable.Rows[aa][bb] = true ;
+				dtDataTable.Rows[tableRow][tableCol] = true ;
 
 				bFlag = false;
 
