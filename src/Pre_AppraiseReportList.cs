@@ -342,19 +342,19 @@ namespace ZENLEREX.Client.Pre
             // The table is copied so that filtering and later edits cannot change the rows shown
             // in the grid.
             queryTable = QueryReturnAllInfo.Tables["ReturnTable"].Copy();
-            string sTemp = string.Empty;
+            string sTargetSortCode = string.Empty;
 			// A paragraph starts only when targetsortcode differs from the previous row, so this
 			// relies on the result rows being grouped by sort code. A code that reappears after a
 			// different one produces a second paragraph for it.
 			for(int i=0;i<queryTable.Rows.Count;i++)     
 			{
-                if(queryTable.Rows[i]["targetsortcode"].ToString() != sTemp)
+                if(queryTable.Rows[i]["targetsortcode"].ToString() != sTargetSortCode)
 			    {
-                    sTemp = queryTable.Rows[i]["targetsortcode"].ToString();
+                    sTargetSortCode = queryTable.Rows[i]["targetsortcode"].ToString();
 
                     string sTargetSortname = Convert.ToString(queryTable.Rows[i]["targetsortName"]);
 
-				    if(! AddParagraphInfo(sTemp,sTargetSortname))
+				    if(! AddParagraphInfo(sTargetSortCode,sTargetSortname))
 					    return false;
 			    }
 			}
@@ -409,10 +409,9 @@ namespace ZENLEREX.Client.Pre
 						// In ShowAll, the table is added before the chart, which fixes their order
 						// in the report.
 						case ParagraphShow.ShowAll:
-							string filterStr = "Paragraph = "+sParagraph;
 							if(! AddTableInfo(sParagraph,dtParagraph.Select("Paragraph = "+sParagraph),ref pInfo))
 								return false;
-							if(! AddChartInfo(sParagraph,dtParagraph.Select(filterStr),ref pInfo))
+							if(! AddChartInfo(sParagraph,dtParagraph.Select("Paragraph = "+sParagraph),ref pInfo))
 								return false;
 							break;
 						default:
@@ -429,14 +428,14 @@ namespace ZENLEREX.Client.Pre
 		/// <summary>
 		/// 获得段是否显示图形和表格的标志
 		/// </summary>
-		/// <param name="Paragrach"></param>
+		/// <param name="Paragraph"></param>
 		/// <returns></returns>
-		private ParagraphShow GetChartTableInfo(string Paragrach)
+		private ParagraphShow GetChartTableInfo(string Paragraph)
 		{
             DataTable queryTable = modePara.Tables["Pre_ModelPara"];
 			DataView dv = new DataView(queryTable);
-            // 此处Paragrach变量为分组依据的参数
-			dv.RowFilter ="Paragraph = '"+Paragrach+"'";
+            // 此处Paragraph变量为分组依据的参数
+			dv.RowFilter ="Paragraph = '"+Paragraph+"'";
 			// Each matching template row adds 1 for ShowGraph and 2 for ShowTable. For example, a
 			// row with both flags gives 3 and a row with only ShowTable gives 2. Several matching
 			// rows add up, and the sum is cast straight to ParagraphShow.
@@ -500,20 +499,20 @@ namespace ZENLEREX.Client.Pre
 				string targetCode2 =rows[1]["TargetCode"].ToString();
 				string ItemCode2 =rows[1]["ItemCode"].ToString();
 
-				int voucher=0;  //凭证
+				int chartBy=0;
 
 				//如果是指标不同，物料相同
 				if(targetCode1 != targetCode2)
 				{
 					if(ItemCode1 == ItemCode2)
-						voucher=1;
+						chartBy=1;
 				}
 				else	//如果是指标相同，物料不同
 				{
 					if(ItemCode1 != ItemCode2)
-						voucher =2;
+						chartBy =2;
 				}
-				switch(voucher)
+				switch(chartBy)
 				{
 					case 0: return false;
 
@@ -607,7 +606,7 @@ namespace ZENLEREX.Client.Pre
 			object ItemName =null;  
 			int rTr,rItr;
 			int rDc;
-			int origionColumns = 0;
+			int originalColumns = 0;
 			DataTable parseTable = null;
 			DataTable queryTable=null;
 			if(rows==null || rows.Length==0)
@@ -642,9 +641,9 @@ namespace ZENLEREX.Client.Pre
 					continue;
 				ItemName =queryTable.Rows[0]["ItemName"];
 				// The identifying columns are removed so that only value columns remain, and
-				// origionColumns counts just those.
+				// originalColumns counts just those.
 				DeleteTableColumn(queryTable);
-				origionColumns =queryTable.Columns.Count;
+				originalColumns =queryTable.Columns.Count;
 
 				//如果没有列,加入新列
 				if(rItr == -1)
@@ -653,7 +652,7 @@ namespace ZENLEREX.Client.Pre
 						continue;
 					//记录当前列在TableDataSource中的指示,如第三列，targetcode =50303110
 					rItemTTable.Add(ItemCode,resultTable.Columns.Count);
-					for(int i=0;i<origionColumns;i++)
+					for(int i=0;i<originalColumns;i++)
 					{
 						//增加此物料所有查询指标列到结果列
 						//8331107 col1
@@ -669,7 +668,7 @@ namespace ZENLEREX.Client.Pre
 					{
 						DataRow nr = resultTable.NewRow();
 						nr["TargetName"] = targetName;
-						for(int i=0;i<origionColumns;i++)
+						for(int i=0;i<originalColumns;i++)
 							nr[ItemCode.ToString().Trim()+i.ToString()] = rr[i];
 						rTargetTable[targetCode] = resultTable.Rows.Count;
 						resultTable.Rows.Add(nr);
@@ -679,7 +678,7 @@ namespace ZENLEREX.Client.Pre
 					//行改变，列不变
 				else
 				{
-					for(rDc=0;rDc<origionColumns;rDc++)
+					for(rDc=0;rDc<originalColumns;rDc++)
 						resultTable.Rows[rTr][ItemCode.ToString().Trim()+rDc.ToString()] = queryTable.Rows[0][rDc];
 				}
 			}
@@ -822,17 +821,17 @@ namespace ZENLEREX.Client.Pre
 
 			ArrayList targetTC =new ArrayList();
 			ArrayList itemIC = new ArrayList();
-			int meVoucher = 0;
+			int emptyCodes = 0;
 			foreach(DataRow dr in parseRows)
 			{
 				if(dr["targetCode"].ToString().Trim() =="")
-					meVoucher +=1;
+					emptyCodes +=1;
 				if(dr["ItemCode"].ToString().Trim() =="")
-					meVoucher +=2;
+					emptyCodes +=2;
 			} 
 
 			//形成新的矩阵行数据表格,如果是两种条件
-			if(meVoucher != 0)
+			if(emptyCodes != 0)
 			{
 				//根据段获取指标表
 				DataRow[] parsernow = sourceTable.Select("targetSortCode = "+pInfo.FlagCode);
@@ -855,7 +854,7 @@ namespace ZENLEREX.Client.Pre
 				}
 			}
 			//按数据组织新的结果表
-			switch(meVoucher)
+			switch(emptyCodes)
 			{
 					//指标与物料都全
 				case 0: 
